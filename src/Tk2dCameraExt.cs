@@ -1,0 +1,60 @@
+using UnityEngine;
+
+public static class tk2dCameraExt {
+	public static Vector2 GetOverrideResolution(this tk2dCamera cam) {
+		Vector2 result = Vector2.zero;
+		// In portrait the native axes are always swapped, even when the native resolution is
+		// already taller than wide.
+		if(Screen.orientation == ScreenOrientation.Portrait) {
+			result = new Vector2(cam.NativeResolution.y, cam.NativeResolution.x);
+		} else {
+			result = cam.NativeResolution;
+		}
+		// Any other scale mode returns the oriented native resolution unchanged.
+		switch(cam.CurrentResolutionOverride.autoScaleMode) {
+			case tk2dCameraResolutionOverride.AutoScaleMode.FitWidth:
+				// Width stays at native and height follows the target aspect: a 1080-wide screen
+				// on a 640x960 target gives scale 1.6875 and height 1620.
+				float scale = result.x / cam.TargetResolution.x;
+				result.y = cam.TargetResolution.y * scale;
+				break;
+			case tk2dCameraResolutionOverride.AutoScaleMode.FitHeight:
+				float scale2 = result.y / cam.TargetResolution.y;
+				result.x = cam.TargetResolution.x * scale2;
+				break;
+		}
+		return result;
+	}
+
+	public static Vector2 GetOverrideExtents(this tk2dCamera cam) {
+		if(cam.forceResolutionInEditor) {
+			return new Vector2(cam.ScreenExtents.width, cam.ScreenExtents.height);
+		}
+		Vector2 result = Vector2.zero;
+		Vector2 screenResolution = Vector2.zero;
+		screenResolution = cam.NativeResolution;
+		if(Screen.orientation == ScreenOrientation.Portrait) {
+			// Unlike GetOverrideResolution, this swaps only when the native axes disagree with the
+			// orientation.
+			if(cam.NativeResolution.x > cam.NativeResolution.y) {
+				screenResolution = new Vector2(cam.NativeResolution.y, cam.NativeResolution.x);
+			}
+		} else if(cam.NativeResolution.y > cam.NativeResolution.x) {
+			screenResolution = new Vector2(cam.NativeResolution.y, cam.NativeResolution.x);
+		}
+		// Any other scale mode leaves the result at zero.
+		switch(cam.CurrentResolutionOverride.autoScaleMode) {
+			case tk2dCameraResolutionOverride.AutoScaleMode.FitWidth:
+				float scale = screenResolution.x / cam.TargetResolution.x;
+				result.x = cam.NativeScreenExtents.width;
+				result.y = cam.NativeScreenExtents.height * scale;
+				break;
+			case tk2dCameraResolutionOverride.AutoScaleMode.FitHeight:
+				float scale2 = screenResolution.y / cam.TargetResolution.y;
+				result.x = cam.NativeScreenExtents.width * scale2;
+				result.y = cam.NativeScreenExtents.height;
+				break;
+		}
+		return result;
+	}
+}
