@@ -26,8 +26,8 @@ public class Director : MonoBehaviour {
 		Platform.Init();
 		PackageHelper.Init();
 
-		DataContainer<Root>.Data.SetTotalStars(0);
-		DataContainer<Root>.Data.GetTotalStars();
+		DataContainer<Data.Root>.Data.SetTotalStars(0);
+		DataContainer<Data.Root>.Data.GetTotalStars();
 	}
 
 	void Start() {
@@ -173,7 +173,7 @@ public class Director : MonoBehaviour {
 		
 		// 1.0.0 버전에서 1.0.1버전으로 데이터 마이그레이션(2014.01.02 이미 출시됨)
 		if(lastVersion == "1.0.1" && !PlayerPrefs.HasKey("DataMigrationVersion")) {
-			foreach(Package package in DataContainer<Root>.Data.packageTables.packages) {
+			foreach(Package package in DataContainer<Data.Root>.Data.packageTables.packages) {
 				if(PackageHelper.IsHeader(package))
 					continue;
 				
