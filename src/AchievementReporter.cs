@@ -5,7 +5,7 @@ public static class AchievementReporter
 {
     public const string PlayTimeAchievement = "achievement.playtime";
 
-    static int reportedPercent = -1;
+    internal static int reportedPercent = -1;
 
     /// <summary>
     /// Play time as a percent of one hour, at most 100; reported when forced or when the whole
