@@ -181,11 +181,10 @@ namespace Holoville.HOTween.Plugins
             ownEase = true;
         }
 
-        /// The value at eased progress t from the start value; current is the value as it is now.
+        // The value at eased progress t from the start value; current is the value as it is now.
         internal abstract object Evaluate(object start, object current, float t);
     }
 
-    /// A plain end value: Vector3 or Color.
     class PlugLerp : ABSTweenPlugin
     {
         readonly object end;
@@ -217,7 +216,7 @@ namespace Holoville.HOTween.Plugins
             this.relative = relative;
         }
 
-        /// Angles are never wrapped here, so every turn is kept as it is.
+        // Angles are never wrapped here, so every turn is kept as it is.
         public PlugQuaternion Beyond360() => this;
 
         internal override object Evaluate(object start, object current, float t)
@@ -228,42 +227,42 @@ namespace Holoville.HOTween.Plugins
         }
     }
 
-    /// Moves x alone, so a tween of y on the same vector runs beside it.
+    // Moves one axis alone, so a tween of the other axis on the same vector runs beside it.
     public class PlugVector3X : ABSTweenPlugin
     {
-        readonly float x;
+        readonly float end;
+        readonly bool alongY;
 
-        public PlugVector3X(float x, EaseType ease) : base(ease)
+        public PlugVector3X(float x, EaseType ease) : this(x, ease, false)
         {
-            this.x = x;
+        }
+
+        protected PlugVector3X(float end, EaseType ease, bool alongY) : base(ease)
+        {
+            this.end = end;
+            this.alongY = alongY;
         }
 
         internal override object Evaluate(object start, object current, float t)
         {
+            Vector3 from = (Vector3)start;
             Vector3 value = (Vector3)current;
-            value.x = ((Vector3)start).x + (x - ((Vector3)start).x) * t;
+            if (alongY)
+                value.y = from.y + (end - from.y) * t;
+            else
+                value.x = from.x + (end - from.x) * t;
             return value;
         }
     }
 
-    public class PlugVector3Y : ABSTweenPlugin
+    public class PlugVector3Y : PlugVector3X
     {
-        readonly float y;
-
-        public PlugVector3Y(float y, EaseType ease) : base(ease)
+        public PlugVector3Y(float y, EaseType ease) : base(y, ease, true)
         {
-            this.y = y;
-        }
-
-        internal override object Evaluate(object start, object current, float t)
-        {
-            Vector3 value = (Vector3)current;
-            value.y = ((Vector3)start).y + (y - ((Vector3)start).y) * t;
-            return value;
         }
     }
 
-    /// A linear path: each leg between two points takes an equal share of the time.
+    // A linear path: each leg between two points takes an equal share of the time.
     public class PlugVector3Path : ABSTweenPlugin
     {
         readonly Vector3[] points;

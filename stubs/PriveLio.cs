@@ -41,7 +41,6 @@ namespace PriveLio.Diagnostics
     }
 }
 
-/// The popup stack and the scene the game is in.
 public static class Scene
 {
     static readonly List<KeyValuePair<GameObject, Action<object>>> popups = new List<KeyValuePair<GameObject, Action<object>>>();
@@ -100,7 +99,6 @@ public static class Scene
     }
 }
 
-/// The game's data of type T, read once from Resources/<T's name>.json.
 public class DataContainer<T> where T : class
 {
     static T data;
@@ -125,7 +123,6 @@ namespace PriveLio
         public string id;
     }
 
-    /// The player's items, counted in PlayerPrefs.
     public static class Wallet
     {
         public static Action<InventoryItem, int> itemChangedCallback;
@@ -172,7 +169,6 @@ namespace PriveLio
 
     public static class Platform
     {
-        /// On the first run, keeps the version and the time of the install.
         public static void Init()
         {
             if (PlayerPrefs.HasKey("InstallVersion"))
@@ -190,7 +186,6 @@ namespace PriveLio
 
     public static class BMTool
     {
-        /// Millimetres to pixels by the screen's dpi, then to world units by the camera's view height.
         public static float ConvertMillimeterToWorldLength(Camera camera, float millimeter)
         {
             float pixels = millimeter / 25.4f * Screen.dpi;
@@ -198,7 +193,6 @@ namespace PriveLio
         }
     }
 
-    /// Fades, pops and blinks: tweens of the object's tk2dSprite or tk2dTextMesh colour and of its scale.
     public static class GameObjectExtension
     {
         public static void FadeIn(this GameObject obj, float time, float alpha = 1f)

@@ -4,7 +4,6 @@ using UnityEngine;
 
 namespace PriveLio.Context
 {
-    /// Sign-in and the native score screens, through Social.Active.
     public static class SocialPlatformBase
     {
         public static bool Authenticated => Social.Active.authenticated;
@@ -16,7 +15,6 @@ namespace PriveLio.Context
         public static void ShowAchievementsUI() => Social.Active.ShowAchievementsUI();
     }
 
-    /// Billing: the player is rich once a purchase is approved.
     public static class UncleBill
     {
         public static bool IsRich { get; internal set; }
@@ -43,7 +41,7 @@ namespace PriveLio.Context
             Debug.Log("Ads: stopped");
         }
 
-        /// For the host: an interstitial opens while the ads run.
+        // For the host: an interstitial opens while the ads run.
         public static void ShowInterstitial()
         {
             if (!Running)
@@ -57,7 +55,6 @@ namespace PriveLio.Context
 
 namespace PriveLio
 {
-    /// The maker's score server: not here.
     public static class SocialInfoReporter
     {
         public static void SyncLeaderBoard() => Debug.Log("SocialInfoReporter: leaderboard sync (no server here)");
@@ -70,7 +67,7 @@ namespace PriveLio
         public string id;
     }
 
-    /// The store answers unpaid; only a test may make it approve.
+    // The store answers unpaid; only a test may make it approve.
     public static class StoreService
     {
         internal static bool approves;

@@ -35,7 +35,6 @@ namespace UnityEngine
         }
     }
 
-    /// A running coroutine: resumes each frame once what it yielded (null, WaitForSeconds, a Coroutine) is over.
     public class Coroutine
     {
         static readonly List<Coroutine> running = new List<Coroutine>();
@@ -101,7 +100,6 @@ namespace UnityEngine
         }
     }
 
-    /// The simulated clock: the host moves it with Advance, in frames of 1/60 s.
     public static class Time
     {
         internal static double now;
@@ -168,7 +166,7 @@ namespace UnityEngine
         }
     }
 
-    /// No hierarchy here: position and localPosition are one value.
+    // No hierarchy here: position and localPosition are one value.
     public class Transform : Component
     {
         public Vector3 localPosition;
@@ -236,7 +234,6 @@ namespace UnityEngine
         public override string ToString() => $"({x:0.###}, {y:0.###}, {z:0.###})";
     }
 
-    /// Holds its euler angles as they are, turns beyond 360 degrees included.
     public struct Quaternion
     {
         public Vector3 eulerAngles;
@@ -363,7 +360,6 @@ namespace UnityEngine.SocialPlatforms
 
 namespace UnityEngine.SocialPlatforms.PPrefs
 {
-    /// The editor's platform: signs in at once and keeps what is reported in PlayerPrefs.
     public class PPrefsSocialPlatform : ISocialPlatform
     {
         readonly List<string> boards = new List<string>();
