@@ -3,9 +3,8 @@ using UnityEngine;
 public static class tk2dCameraExt {
 	public static Vector2 GetOverrideResolution(this tk2dCamera cam) {
 		Vector2 result = Vector2.zero;
-		// In portrait the native axes are always swapped, even when the native resolution is
-		// already taller than wide.
-		if(Screen.orientation == ScreenOrientation.Portrait) {
+		// In portrait the native axes are swapped when the native resolution is wider than tall.
+		if(Screen.orientation == ScreenOrientation.Portrait && cam.NativeResolution.x > cam.NativeResolution.y) {
 			result = new Vector2(cam.NativeResolution.y, cam.NativeResolution.x);
 		} else {
 			result = cam.NativeResolution;
@@ -34,8 +33,7 @@ public static class tk2dCameraExt {
 		Vector2 screenResolution = Vector2.zero;
 		screenResolution = cam.NativeResolution;
 		if(Screen.orientation == ScreenOrientation.Portrait) {
-			// Unlike GetOverrideResolution, this swaps only when the native axes disagree with the
-			// orientation.
+			// Swap only when the native axes disagree with the orientation.
 			if(cam.NativeResolution.x > cam.NativeResolution.y) {
 				screenResolution = new Vector2(cam.NativeResolution.y, cam.NativeResolution.x);
 			}

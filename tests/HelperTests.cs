@@ -54,14 +54,15 @@ public class HelperTests : GameTest
     }
 
     [Theory]
-    [InlineData(ScreenOrientation.Portrait, AutoScaleMode.FitWidth, 1080, 1620, 6.4, 16.2)]
-    [InlineData(ScreenOrientation.Portrait, AutoScaleMode.FitHeight, 1280, 1920, 12.8, 9.6)]
-    [InlineData(ScreenOrientation.LandscapeLeft, AutoScaleMode.FitWidth, 1920, 2880, 6.4, 28.8)]
-    public void OverrideResolutionAndExtents(ScreenOrientation orientation, AutoScaleMode mode, float width, float height, double extentX, double extentY)
+    [InlineData(1920, 1080, ScreenOrientation.Portrait, AutoScaleMode.FitWidth, 1080, 1620, 6.4, 16.2)]
+    [InlineData(1080, 1920, ScreenOrientation.Portrait, AutoScaleMode.FitWidth, 1080, 1620, 6.4, 16.2)]
+    [InlineData(1920, 1080, ScreenOrientation.Portrait, AutoScaleMode.FitHeight, 1280, 1920, 12.8, 9.6)]
+    [InlineData(1920, 1080, ScreenOrientation.LandscapeLeft, AutoScaleMode.FitWidth, 1920, 2880, 6.4, 28.8)]
+    public void OverrideResolutionAndExtents(float nativeWidth, float nativeHeight, ScreenOrientation orientation, AutoScaleMode mode, float width, float height, double extentX, double extentY)
     {
         Screen.orientation = orientation;
         tk2dCamera camera = new GameObject("tk2dCamera").AddComponent<tk2dCamera>();
-        camera.NativeResolution = new Vector2(1920, 1080);
+        camera.NativeResolution = new Vector2(nativeWidth, nativeHeight);
         camera.TargetResolution = new Vector2(640, 960);
         camera.NativeScreenExtents = new Rect(0, 0, 6.4f, 9.6f);
         camera.CurrentResolutionOverride.autoScaleMode = mode;
