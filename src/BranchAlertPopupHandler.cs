@@ -133,11 +133,11 @@ public class BranchAlertPopupHandler : MonoBehaviour, IHandlerBase, IPopupWnd
         PriveLio.ShopItem item = PriveLio.Context.UncleBill.GetShopItemByID(branchPackage.iap);
         Scene.BlockWithMsg("Loading", Scene.PopupCamera);
         
-        StoreService.ProcessBuyItem(item, delegate(bool succese)
+        StoreService.ProcessBuyItem(item, delegate(bool success)
 			            {
             Scene.UnBlock(Scene.PopupCamera);
 
-            if (succese == true)
+            if (success == true)
             {
                 // Unlock and save locally first, so the purchase holds even if the remote sync
                 // fails.

@@ -31,10 +31,10 @@ public static class Direction
 
 	public static EDirection CheckDirection(Vector3 position) {
 		if (direction == EDirection.N) {
-			float numerator0 = (initPosition.x - position.x) * (initPosition.x - position.x);
-			float numerator1 = (initPosition.y - position.y) * (initPosition.y - position.y);
+			float squaredX = (initPosition.x - position.x) * (initPosition.x - position.x);
+			float squaredY = (initPosition.y - position.y) * (initPosition.y - position.y);
 			
-			float distance = Mathf.Sqrt (numerator0 + numerator1);
+			float distance = Mathf.Sqrt (squaredX + squaredY);
 			float time = Time.realtimeSinceStartup - initClickTime;
 
 			// Once set, the direction stays fixed until Init runs again, even if the finger turns
@@ -42,7 +42,7 @@ public static class Direction
 			if (distance > intervalLenght && time <= 1.0f) {
 				// Ties on equal squared offsets resolve as horizontal; the sign checks map a
 				// falling y to D and a rising y to R/U.
-				if (numerator0 >= numerator1) {
+				if (squaredX >= squaredY) {
 					if (initPosition.x > position.x)
 						direction = EDirection.L;
 					else

@@ -70,9 +70,7 @@ public class Director : MonoBehaviour {
 			BMSoundHelper.StopBGM();
 		}
 
-		{
-			DataMigration();
-		}
+		DataMigration();
 
 		StartCoroutine("UpdatePlayTime");
 	}
@@ -135,7 +133,6 @@ public class Director : MonoBehaviour {
 
 			string installTime = PlayerPrefs.GetString("InstallTime").Substring(0, 10);
 			DateTime tillDate;
-			tillDate = new DateTime();
 			
 			DateTime now = DateTime.Now;
 

@@ -30,8 +30,7 @@ public static class tk2dCameraExt {
 			return new Vector2(cam.ScreenExtents.width, cam.ScreenExtents.height);
 		}
 		Vector2 result = Vector2.zero;
-		Vector2 screenResolution = Vector2.zero;
-		screenResolution = cam.NativeResolution;
+		Vector2 screenResolution = cam.NativeResolution;
 		if(Screen.orientation == ScreenOrientation.Portrait) {
 			// Swap only when the native axes disagree with the orientation.
 			if(cam.NativeResolution.x > cam.NativeResolution.y) {
