@@ -18,13 +18,13 @@ PlayerPrefs.SetString("InstallTime", DateTime.Now.AddDays(-3).ToString("yyyy-MM-
 PlayerPrefs.SetString("Package.Kindergartner.0", "{\"best\":250}");
 PlayerPrefs.SetString("Package.Kindergartner.1", "{\"best\":320,\"starCount\":3}");
 
-Job("1. Start");
+Job("Start");
 Director director = Scenes.Build<Director>("Director");
 director.gameObject.SendMessage("Start");
 Data.Root root = DataContainer<Data.Root>.Data;
 Console.WriteLine($"scene {Scene.current}, total stars {root.GetTotalStars()}, ads running {BADManager.Running}, social {Social.Active.GetType().Name}");
 
-Job("2. Play time");
+Job("Play time");
 Time.Advance(40f);
 director.gameObject.SendMessage("OnApplicationPause", true);
 Console.WriteLine($"played {Director.nowPlayTime} s, saved TotalPlayTime {PlayerPrefs.GetFloat("TotalPlayTime")}");
@@ -32,21 +32,21 @@ Time.Advance(10f);
 director.gameObject.SendMessage("OnApplicationQuit");
 Console.WriteLine($"after quit: TotalPlayTime {PlayerPrefs.GetFloat("TotalPlayTime")}");
 
-Job("3. Remove-ads offer");
+Job("Remove-ads offer");
 BADManager.ShowInterstitial();
 Console.WriteLine($"after 1 interstitial: {Director.isVaildRemoveAds}");
 BADManager.ShowInterstitial();
 Console.WriteLine($"after 2 interstitials, installed 3 days ago: {Director.isVaildRemoveAds}");
 
-Job("4. Ads for a paying player");
+Job("Ads for a paying player");
 Wallet.Gain("hint", 1);
 Console.WriteLine($"rich {UncleBill.IsRich}: ads running {BADManager.Running} (the store here answers unpaid)");
 
-Job("5. Data migration");
+Job("Data migration");
 Package kindergartner = PackageHelper.GetPackageByName("Kindergartner");
 Console.WriteLine($"level 0 best {kindergartner.levelTables.levels[0].record.best} -> starCount {kindergartner.levelTables.levels[0].record.starCount}, DataMigrationVersion {PlayerPrefs.GetString("DataMigrationVersion")}");
 
-Job("6. Game Center popup");
+Job("Game Center popup");
 AppleGameCenterPopupHandler gameCenter = Scenes.Build<AppleGameCenterPopupHandler>("AppleGameCenterPopup");
 Console.WriteLine($"form scale {gameCenter.form.transform.localScale}");
 Scene.OpenPopup(gameCenter.gameObject, null, null);
@@ -54,7 +54,7 @@ gameCenter.gameObject.SendMessage("OnClickLeaderboard");
 gameCenter.gameObject.SendMessage("OnClickAchievement");
 gameCenter.gameObject.SendMessage("OnEscape");
 
-Job("7. Attendance reward popup");
+Job("Attendance reward popup");
 PlayerPrefs.SetString("dailyRewardStartDate", DateTime.Now.AddDays(-2).ToString("yyyy-MM-dd HH:mm:ss"));
 PlayerPrefs.SetInt("dailyReward0", 1);
 PlayerPrefs.SetInt("dailyReward1", 1);
@@ -67,7 +67,7 @@ Time.Advance(3f);
 Console.WriteLine($"after the gift animation: colour paper {attendance.colorPaper.activeSelf}, confirm button {attendance.confirmButton.activeSelf}, day 3 icon {attendance.daily[2].hintIcon.spriteName}");
 attendance.gameObject.SendMessage("OnClickOK");
 
-Job("8. Bonus popup (and 10. AnimateShine)");
+Job("Bonus popup (and AnimateShine)");
 BonusPopupHandler bonus = Scenes.Build<BonusPopupHandler>("BonusPopup");
 bonus.shine.AddComponent<AnimateShine>();
 Dictionary<string, object> param = new Dictionary<string, object> { ["package"] = kindergartner, ["level"] = kindergartner.levelTables.levels[1], ["levelLength"] = 3, ["hintCount"] = 2 };
@@ -92,7 +92,7 @@ foreach (BONUS_TYPE type in Enum.GetValues<BONUS_TYPE>())
     bonus.gameObject.SendMessage("OnClickOK");
 }
 
-Job("9. Branch alert popup");
+Job("Branch alert popup");
 BranchAlertPopupHandler branch = Scenes.Build<BranchAlertPopupHandler>("BranchAlertPopup");
 Scene.OpenPopup(branch.gameObject, BRANCH_ALERT_TYPE.LOCK, null);
 Console.WriteLine(Scenes.Get<tk2dTextMesh>(branch, "message").text);
@@ -105,17 +105,17 @@ branch.gameObject.SendMessage("OnClickOK");
 Scene.OpenPopup(branch.gameObject, BRANCH_ALERT_TYPE.LOCK, null);
 branch.gameObject.SendMessage("OnEscape");
 
-Job("11. Center");
+Job("Center");
 Center center = Scenes.Build<Center>("Center");
 center.obj2.transform.position = new Vector3(4, 0, 0);
 center.gameObject.SendMessage("Start");
 Console.WriteLine($"centerObj at {center.centerObj.transform.position}");
 
-Job("12. Direction");
+Job("Direction");
 Direction.Init(Vector3.zero);
 Console.WriteLine($"threshold {Direction.intervalLenght:0.###}, swipe down: {Direction.CheckDirection(new Vector3(0.1f, -1, 0))}");
 
-Job("13. tk2dCameraExt");
+Job("tk2dCameraExt");
 tk2dCamera camera = new GameObject("tk2dCamera").AddComponent<tk2dCamera>();
 camera.NativeResolution = new Vector2(1920, 1080);
 camera.TargetResolution = new Vector2(640, 960);
