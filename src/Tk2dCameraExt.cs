@@ -14,12 +14,12 @@ public static class tk2dCameraExt {
 			case tk2dCameraResolutionOverride.AutoScaleMode.FitWidth:
 				// Width stays at native and height follows the target aspect: a 1080-wide screen
 				// on a 640x960 target gives scale 1.6875 and height 1620.
-				float scale = result.x / cam.TargetResolution.x;
-				result.y = cam.TargetResolution.y * scale;
+				float widthScale = result.x / cam.TargetResolution.x;
+				result.y = cam.TargetResolution.y * widthScale;
 				break;
 			case tk2dCameraResolutionOverride.AutoScaleMode.FitHeight:
-				float scale2 = result.y / cam.TargetResolution.y;
-				result.x = cam.TargetResolution.x * scale2;
+				float heightScale = result.y / cam.TargetResolution.y;
+				result.x = cam.TargetResolution.x * heightScale;
 				break;
 		}
 		return result;
@@ -42,13 +42,13 @@ public static class tk2dCameraExt {
 		// Any other scale mode leaves the result at zero.
 		switch(cam.CurrentResolutionOverride.autoScaleMode) {
 			case tk2dCameraResolutionOverride.AutoScaleMode.FitWidth:
-				float scale = screenResolution.x / cam.TargetResolution.x;
+				float widthScale = screenResolution.x / cam.TargetResolution.x;
 				result.x = cam.NativeScreenExtents.width;
-				result.y = cam.NativeScreenExtents.height * scale;
+				result.y = cam.NativeScreenExtents.height * widthScale;
 				break;
 			case tk2dCameraResolutionOverride.AutoScaleMode.FitHeight:
-				float scale2 = screenResolution.y / cam.TargetResolution.y;
-				result.x = cam.NativeScreenExtents.width * scale2;
+				float heightScale = screenResolution.y / cam.TargetResolution.y;
+				result.x = cam.NativeScreenExtents.width * heightScale;
 				result.y = cam.NativeScreenExtents.height;
 				break;
 		}
